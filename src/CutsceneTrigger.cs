@@ -62,7 +62,7 @@ public class CutsceneTrigger : MonoBehaviour {
 		doCutscene = true;
 
 		if (movingPlat) {
-			cutsceneCam.SendMessage("ReceiveEvent", SendMessageOptions.DontRequireReceiver);
+			cutsceneCam.SendMessage("ReceiveEvent", true, SendMessageOptions.DontRequireReceiver);
 		}
 
 		Invoke("EndCutscene", endDelay);

@@ -55,6 +55,7 @@ public class GameOptions : MonoBehaviour {
 		if (Level.level && Level.level.paused) {
 			QualitySettings.shadowDistance = shadowDistance;
 			mainLight.shadowStrength = shadowStrength;
+			AudioListener.volume = audioLevel;
 		}
 	}
 	

@@ -191,8 +191,8 @@ public class LaserCannon:MonoBehaviour
             if (!dying)
             {
                 health += healthAmount;
-                // Health is held in 0 to 100, and death starts only at exactly 0.
-                health = Mathf.Clamp(health, 0, 100);
+                // Health is held in 0 to 200, and death starts only at exactly 0.
+                health = Mathf.Clamp(health, 0, 200);
                     if (health == 0)
                     {
                             StartCoroutine("Die");

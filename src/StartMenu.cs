@@ -12,9 +12,9 @@ public class StartMenu : MonoBehaviour {
 	void Start() {
 		float random = Random.value;
 
-		// Random.value can be 1, which gives an index equal to Length; splashText must also be
-		// non-empty.
-		int choice = (int)(random * splashText.Length);
+		// Random.value can be 1, which would give an index equal to Length, so that one wraps to 0;
+		// splashText must be non-empty.
+		int choice = (int)(random * splashText.Length) % splashText.Length;
 
 		drawSplash = splashText[choice];
 

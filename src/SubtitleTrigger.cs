@@ -13,7 +13,7 @@ public class SubtitleTrigger : MonoBehaviour {
 
 	void OnTriggerEnter(Collider other) {
 		if (other.tag == "Player") {
-			Level.level.SubtitleText(subtitleText, 10f);
+			Level.level.SubtitleText(subtitleText, subtitleTime);
 
 			displayCounter--;
 

@@ -8,8 +8,8 @@ public class TeleportTrigger : MonoBehaviour {
 	void OnTriggerEnter(Collider other) {
 		if (other.tag == "Player") {
 			Level.level.effectColour = new Color(0f, 0f, 0f, 1f);
-			// Fades to black first and loads after 0.5 s; the delay field is not used.
-			Invoke("ChangeLevel", 0.5f);
+			// Fades to black first and loads after delay.
+			Invoke("ChangeLevel", delay);
 		}
 	}
 
