@@ -34,6 +34,11 @@ public abstract class Scene
         Engine.Run(0.1f);
     }
 
+    protected static void Near(Vector3 expected, Vector3 actual)
+    {
+        Assert.True(Vector3.Distance(expected, actual) < 0.01f, expected + " expected, was " + actual);
+    }
+
     protected static Transform Marker(Vector3 at)
     {
         Transform marker = new GameObject("Marker").transform;
