@@ -132,7 +132,7 @@ public class GunTests : Scene
         Assert.InRange(Level.level.health, 10, 70);
 
         Put(new Vector3(10, 1, 0));
-        Rigidbody cube = Physics.OverlapSphere(new Vector3(0, 0.75f, 3), 0.1f)[0].rigidbody;
+        Rigidbody cube = Cube();
         cube.position = new Vector3(0, 1, -3);
         Engine.Run(0.5f);
         Assert.InRange(cube.GetComponent<PhysicsObject>().health, 80, 140);
