@@ -93,6 +93,11 @@ public class GameOptions : MonoBehaviour {
 	public void ChangeAntialias(int amount) {
 		antiAlias += amount;
 
+		// 6 is no sample count, so a step onto it goes on to the next one.
+		if (antiAlias == 6) {
+			antiAlias = amount < 0 ? 4 : 8;
+		}
+
 		if (antiAlias > 8) {
 			antiAlias = 8;
 		} else if (antiAlias < 0) {

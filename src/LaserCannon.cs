@@ -159,16 +159,16 @@ public class LaserCannon:MonoBehaviour
             {
                 hitObject.transform.SendMessage("OnLaserReceive", SendMessageOptions.DontRequireReceiver);
             }
-            else if (attackTurret && hitObject.transform.tag == "Player")
+            else if (attack && hitObject.transform.tag == "Player")
             {
                 // A 0.05 s damage window with a 0.02 s step lands damage about every third step.
                 Level.level.ChangeHealth(-damageAmount, 0.05f,false);
             }
-            else if (attackTurret && (hitObject.transform.gameObject.layer == 10 || hitObject.transform.gameObject.layer == 11))
+            else if (attack && (hitObject.transform.gameObject.layer == 10 || hitObject.transform.gameObject.layer == 11))
             {
                 hitObject.transform.GetComponent<PhysicsObject>().ChangeHealth(-damageAmount, 0.05f,false);
             }
-            else if ((attackTurret || wallTurret) && (hitObject.transform.gameObject.layer == 13 || hitObject.transform.gameObject.layer == 14))
+            else if ((attack || wallTurret) && (hitObject.transform.gameObject.layer == 13 || hitObject.transform.gameObject.layer == 14))
             {
                 hitObject.transform.GetComponent<LaserCannon>().ChangeHealth(-damageAmount, 0.05f, false);
             }

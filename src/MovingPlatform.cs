@@ -61,7 +61,7 @@ public class MovingPlatform:MonoBehaviour
         elapsedFrames++;
 
 
-        if (elapsedFrames == currFrames)
+        if (elapsedFrames >= currFrames)
         {
 
             if (move)
@@ -103,8 +103,8 @@ public class MovingPlatform:MonoBehaviour
         move = false;
         elapsedFrames = 0;
         currFrames = (int)(movementPhases[currMovement].endDelay / Time.fixedDeltaTime);
-        // A zero endDelay goes straight to the next phase.
-        if (movementPhases[currMovement].endDelay == 0)
+        // An endDelay shorter than one step goes straight to the next phase.
+        if (currFrames == 0)
         {
             ChangeMovement();
         }

@@ -128,6 +128,11 @@ public class GunTests : Scene
         turret.attackTurret = true;
         turret.damageAmount = 10;
         turret.attackTip = Marker(new Vector3(0, 1, -5));
+        turret.attackTip.forward = Vector3.up;
+        Engine.Run(0.5f);
+        Assert.Equal(100, Level.level.health);
+
+        turret.attackTip.forward = Vector3.forward;
         Engine.Run(0.5f);
         Assert.InRange(Level.level.health, 10, 70);
 

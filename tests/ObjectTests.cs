@@ -24,6 +24,14 @@ public class ObjectTests : Scene
         Assert.Equal(new Vector3(1, 1, 0), go.transform.position);
         Assert.False(go.GetComponent<MovingPlatform>());
         Assert.False(go.rigidbody);
+
+        MovingPlatform brief = new GameObject("Brief").AddComponent<MovingPlatform>();
+        brief.rigidbody.isKinematic = true;
+        brief.lifeCycles = 1;
+        brief.movementPhases = new List<Movement> { new Movement { speed = Vector3.right, duration = 0.01f, endDelay = 0.01f } };
+        Engine.Run(0.5f);
+        Assert.Equal(0.02, brief.transform.position.x, 0.001);
+        Assert.False(brief);
     }
 
     [Fact]
