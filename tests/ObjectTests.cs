@@ -27,10 +27,12 @@ public class ObjectTests : Scene
 
         MovingPlatform brief = new GameObject("Brief").AddComponent<MovingPlatform>();
         brief.rigidbody.isKinematic = true;
-        brief.lifeCycles = 1;
+        brief.lifeCycles = 3;
         brief.movementPhases = new List<Movement> { new Movement { speed = Vector3.right, duration = 0.01f, endDelay = 0.01f } };
+        Engine.Run(0.05f);
+        Assert.Equal(0.04, brief.transform.position.x, 0.001);
         Engine.Run(0.5f);
-        Assert.Equal(0.02, brief.transform.position.x, 0.001);
+        Assert.Equal(0.06, brief.transform.position.x, 0.001);
         Assert.False(brief);
     }
 
