@@ -90,9 +90,9 @@ public class ForceGun:MonoBehaviour
             
             Rigidbody newTarget = hitObject.rigidbody;
 
-            if (newTarget && newTarget.rigidbody)
+            if (newTarget)
             {
-                newTarget.rigidbody.AddForceAtPosition(Camera.main.transform.forward * 32.5f, hitObject.point, ForceMode.Impulse);
+                newTarget.AddForceAtPosition(Camera.main.transform.forward * 32.5f, hitObject.point, ForceMode.Impulse);
             }
         }
     }

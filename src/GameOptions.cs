@@ -110,29 +110,18 @@ public class GameOptions : MonoBehaviour {
 	public void Save() {
 	    FileStream file = File.Create(Application.persistentDataPath + "/options.dat");
 	    BinaryWriter writer = new BinaryWriter(file);
-	    
-	    OptionsData data = new OptionsData();
-
-	    data.showSubtitles = showSubtitles;
-	    data.useVsync = useVsync;
-	    data.showShadows = showShadows;
-	    data.shadowStrength = shadowStrength;
-	    data.shadowDistance = shadowDistance;
-	    data.audioLevel = audioLevel;
-	    data.antiAlias = antiAlias;
-	    data.useAniso = useAniso;
 
 	    // The marker is written first so Load can reject a file in another format; fields must
 	    // stay in the same order as Load reads them.
 	    writer.Write(OptionsFileMarker);
-	    writer.Write(data.showSubtitles);
-	    writer.Write(data.useVsync);
-	    writer.Write(data.showShadows);
-	    writer.Write(data.shadowStrength);
-	    writer.Write(data.shadowDistance);
-	    writer.Write(data.audioLevel);
-	    writer.Write(data.antiAlias);
-	    writer.Write(data.useAniso);
+	    writer.Write(showSubtitles);
+	    writer.Write(useVsync);
+	    writer.Write(showShadows);
+	    writer.Write(shadowStrength);
+	    writer.Write(shadowDistance);
+	    writer.Write(audioLevel);
+	    writer.Write(antiAlias);
+	    writer.Write(useAniso);
 	    writer.Close();
 	}
 

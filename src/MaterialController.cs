@@ -46,9 +46,7 @@ public class MaterialController : MonoBehaviour {
 		}
 
 		// Scrolls the texture offset by moveX and moveY units per second.
-		Vector2 newOff = thisRend.material.mainTextureOffset + new Vector2(moveX, moveY) * Time.deltaTime;
-
-		thisRend.material.mainTextureOffset = newOff;
+		thisRend.material.mainTextureOffset += new Vector2(moveX, moveY) * Time.deltaTime;
 	}
 
 	/// <summary>

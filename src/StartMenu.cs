@@ -10,11 +10,9 @@ public class StartMenu : MonoBehaviour {
 	public Texture2D spikesTitle;
 
 	void Start() {
-		float random = Random.value;
-
 		// Random.value can be 1, which would give an index equal to Length, so that one wraps to 0;
 		// splashText must be non-empty.
-		int choice = (int)(random * splashText.Length) % splashText.Length;
+		int choice = (int)(Random.value * splashText.Length) % splashText.Length;
 
 		drawSplash = splashText[choice];
 
