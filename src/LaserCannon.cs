@@ -150,9 +150,7 @@ public class LaserCannon:MonoBehaviour
             // are never damaged because this branch comes first.
             if (hitObject.transform.tag == "Reflection" && rayIndex < 250)
             {
-                // Direction (1,0,0) hitting normal (-1,0,0) reflects to (-1,0,0).
-                Vector3 testRay = Vector3.Reflect(ray.direction, hitObject.normal);
-                CastRay(rayIndex + 1, hitObject.point, testRay,attack);
+                CastRay(rayIndex + 1, hitObject.point, Vector3.Reflect(ray.direction, hitObject.normal),attack);
 
             }
             else if (hitObject.transform.tag == "LaserDetector")
@@ -229,9 +227,9 @@ public class LaserCannon:MonoBehaviour
         Vector3 explodePos = transform.position;
         // Physics objects within 10 m are pushed: own rigidbodies with 10 and upward modifier 0.1,
         // parents of bodiless colliders with 5 and upward modifier 2.
-        Collider[] colliders = Physics.OverlapSphere(explodePos, 10); // Radius of explosion 10m
+        Collider[] nearColliders = Physics.OverlapSphere(explodePos, 10); // Radius of explosion 10m
 
-        foreach (Collider hit in colliders)
+        foreach (Collider hit in nearColliders)
         {
             if (hit.rigidbody)
             {
