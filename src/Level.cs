@@ -41,7 +41,7 @@ public class Level : MonoBehaviour {
 		Screen.showCursor = false;
 		Screen.lockCursor = true;
 
-		effectQuad.material.color = new Color(0f, 0f, 0f, 1f);
+		effectQuad.material.color = Color.black;
 		// A spawn point copied from the player's start position, used until a Checkpoint replaces
 		// it.
 		currentSpawn = new GameObject().transform;
@@ -257,7 +257,7 @@ public class Level : MonoBehaviour {
 
 		dying = false;
 		health = 100f;
-		effectColour = new Color(0f, 0f, 0f, 0f);
+		effectColour = Color.clear;
 	}
 
 	public void SubtitleText(string text, float time) {

@@ -7,7 +7,7 @@ public class TeleportTrigger : MonoBehaviour {
 
 	void OnTriggerEnter(Collider other) {
 		if (other.tag == "Player") {
-			Level.level.effectColour = new Color(0f, 0f, 0f, 1f);
+			Level.level.effectColour = Color.black;
 			// Fades to black first and loads after delay.
 			Invoke("ChangeLevel", delay);
 		}

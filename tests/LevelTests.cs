@@ -162,7 +162,7 @@ public class LevelTests : Scene
         teleport.delay = 1;
 
         Put(new Vector3(10, 1, 0));
-        Assert.Equal(new Color(0, 0, 0, 1), Level.level.effectColour);
+        Assert.Equal(Color.black, Level.level.effectColour);
         Engine.Run(0.8f);
         Assert.Equal(1, Application.loadedLevel);
         Engine.Run(0.2f);
